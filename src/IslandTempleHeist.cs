@@ -126,7 +126,7 @@ namespace IslandTempleHeist
         /// The path is relative to the game folder. Every MyIni.Read below reads this file again,
         /// and values are compared case-sensitively.
         /// </summary>
-        private IniFile MyIni = new IniFile(@"scripts\IslandTempleHeist.ini");
+        private IniFile MyIni = new IniFile(@"scripts/IslandTempleHeist.ini");
         private bool onwdri;
         private bool inc;
         private bool ftime;
@@ -731,7 +731,7 @@ namespace IslandTempleHeist
                             wnt = 3;
                         }
                         mai = 32;
-                        soundPlayer.SoundLocation = @"scripts\IslandTempleHeist\dooropen.wav";
+                        soundPlayer.SoundLocation = @"scripts/IslandTempleHeist/dooropen.wav";
                         soundPlayer.Play();
                         if (MyIni.Read("Loot", "Settings") == "Random")
                         {
