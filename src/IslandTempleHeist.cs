@@ -421,16 +421,17 @@ namespace IslandTempleHeist
                         }
                     }
                     pedlist.Clear();
-                    // clearall resets mai to 1 and tii to -1 and sets heistactive to false. The
-                    // heistactive check below reads the value as it is after that call.
+                    // clearall resets mai to 1 and tii to -1 and sets heistactive to false, so the
+                    // value from before that call is kept for the check below.
+                    bool heistwasactive = heistactive;
                     clearall();
                     Wait(4000);
                     lootcam = false;
                     while (Game.Player.Character.IsDead) Wait(50);
                     init = true;
-                    // heistactive has just been cleared by clearall, so this block only runs if
-                    // something sets it again during the waits above.
-                    if (heistactive)
+                    // After a death during the heist, the music is stopped, the vault lowered and
+                    // the guards spawned again.
+                    if (heistwasactive)
                     {
                         music("HEI4_FIN_STOP_MUSIC");
                         Function.Call(Hash.SET_AUDIO_FLAG, "WantedMusicDisabled", false);
