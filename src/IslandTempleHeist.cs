@@ -624,11 +624,12 @@ namespace IslandTempleHeist
                         music("HEI4_FIN_SAFE_ROOM");
                         Function.Call(Hash.REQUEST_ANIM_DICT, "anim@scripted@heist@ig2_hand_lever@male@");
                         // The take counters are reset here, so a new run starts the on-screen take
-                        // at $0.
+                        // at $0, and the green flash machine (ccsai) starts again from that take.
                         take100int = 0;
                         takeint = 0;
                         millinttake = 0;
                         totaltake = 0;
+                        ccsai = 0;
                         heistactive = true;
                         mai = 2;
                         tii = 0;
