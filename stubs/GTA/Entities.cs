@@ -188,12 +188,10 @@ namespace GTA
 
     public sealed class WeaponCollection
     {
-        public List<WeaponHash> Given { get; } = new List<WeaponHash>();
         public WeaponHash Current { get; private set; }
 
         public void Give(WeaponHash weapon, int ammo, bool equipNow, bool isAmmoLoaded)
         {
-            Given.Add(weapon);
             if (equipNow)
             {
                 Current = weapon;

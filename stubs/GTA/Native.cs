@@ -97,9 +97,10 @@ namespace GTA.Native
                     World.Scenes.Add(scene);
                     return World.Scenes.Count;
                 case Hash.SET_SYNCHRONIZED_SCENE_RATE:
-                    if (World.SceneOf((int)a[0]) != null)
+                    var rated = World.SceneOf((int)a[0]);
+                    if (rated != null)
                     {
-                        World.SceneOf((int)a[0]).Rate = (float)a[1];
+                        rated.Rate = (float)a[1];
                     }
                     return null;
                 case Hash.GET_SYNCHRONIZED_SCENE_PHASE:
