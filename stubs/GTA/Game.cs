@@ -104,7 +104,9 @@ namespace GTA
             World.Clear();
             Function.LastValues.Clear();
             Function.TextureDicts.Clear();
-            UI.Clear();
+            UI.ShowSubtitle(null, 0);
+            UI.ShowHelpMessage(null, 0);
+            UI.ClearFrame();
             Player = new Player(new Ped(new Model("player_zero"), playerStart));
         }
 
@@ -120,9 +122,7 @@ namespace GTA
         {
             pressed = pressedNext;
             pressedNext = new HashSet<object>();
-            UI.Prompt = null;
-            UI.Texts.Clear();
-            UI.Sprites.Clear();
+            UI.ClearFrame();
             Advance(FrameTime);
             foreach (var script in Scripts.Where(s => !s.Stopped).ToList())
             {
@@ -186,9 +186,9 @@ namespace GTA
             helpEnd = Game.GameTime + duration;
         }
 
-        internal static void Clear()
+        /// <summary>Takes off what was shown for one frame only.</summary>
+        internal static void ClearFrame()
         {
-            subtitleEnd = helpEnd = 0;
             Prompt = null;
             Texts.Clear();
             Sprites.Clear();

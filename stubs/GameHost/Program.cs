@@ -16,7 +16,7 @@ namespace GameHost
         /// <summary>Where the player starts: about 170 m from the temple.</summary>
         private static readonly Vector3 Start = new Vector3(3400f, 2500f, 5f);
         private const string Usage = "actions: goto X Y Z | press context|rdown|space | wait MS | wanted N | die | status | quit";
-        private static List<string> shown = new List<string>();
+        private static List<string> shown;
         private static int errorsShown;
 
         public static int Main()
