@@ -32,7 +32,7 @@ namespace GameHost
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                var words = line.Trim().ToLowerInvariant().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                var words = line.Split('#')[0].Trim().ToLowerInvariant().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0)
                 {
                     continue;
