@@ -727,6 +727,7 @@ namespace IslandTempleHeist
                     if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, saindex) > 0.990f)
                     {
                         Game.Player.Character.Task.ClearAll();
+                        Game.Player.Character.IsInvincible = false;
                         lootcam = false;
                         if(Game.Player.WantedLevel < 4)
                         {

@@ -75,6 +75,7 @@ namespace IslandTempleHeist.Tests
             Assert.All(Heist.Stacks, s => Assert.True(s.Position.Z < 9f));
             h.Wait(4000);
             Assert.True(Heist.VaultDoor.Position.Z >= 10.5467f);
+            Assert.False(Game.Player.Character.IsInvincible);
             Assert.All(Heist.Stacks, s => Assert.True(s.Position.Z > 9.5f));
             Assert.Equal(6, World.AllBlips.Count(b => b.Name == "Cash" && (int)b.Sprite == 278));
             Assert.Equal(Heist.Loot, UI.Subtitle);
