@@ -1244,11 +1244,21 @@ namespace IslandTempleHeist
                         mai = 1;
                     }
                     break;
-                // Abandon path. It respawns the guards and removes loot stacks and blips without
-                // paying out. The old ped references are dropped from pedlist without being
-                // deleted.
+                // Abandon path. It stops the heist music and the take counter, replaces the guards
+                // and removes loot stacks and blips without paying out.
                 case 6:
                     UI.ShowSubtitle("~r~You got too far away.", 9000);
+                    tii = -1;
+                    music("HEI4_FIN_STOP_MUSIC");
+                    Function.Call(Hash.SET_AUDIO_FLAG, "WantedMusicDisabled", false);
+                    heistactive = false;
+                    foreach (var nnn in pedlist)
+                    {
+                        if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, nnn))
+                        {
+                            nnn.Delete();
+                        }
+                    }
                     pedlist.Clear();
                     rnd();
                     spawnpedtolist(vmodel, new Vector3(3553.85f, 2581.42f, 9.300f), 174.33f, false, true, WeaponHash.Pistol, true);
