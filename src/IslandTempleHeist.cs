@@ -1494,7 +1494,7 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Cocaine")
                             {
-                                totaltake = totaltake + 9778;
+                                totaltake = totaltake + 9557;
                             }
                             if (case20ofdisplay)
                             {
@@ -1502,11 +1502,11 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Gold")
                             {
-                                totaltake = totaltake + 14128;
+                                totaltake = totaltake + 14257;
                             }
                             if (textlooting == "Cash")
                             {
-                                totaltake = totaltake + 6628;
+                                totaltake = totaltake + 5257;
                             }
                             if (textlooting == "Cash")
                             {
@@ -1554,7 +1554,7 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Cocaine")
                             {
-                                totaltake = totaltake + 9778;
+                                totaltake = totaltake + 9557;
                             }
                             if (case20ofdisplay)
                             {
@@ -1562,11 +1562,11 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Gold")
                             {
-                                totaltake = totaltake + 14128;
+                                totaltake = totaltake + 14257;
                             }
                             if (textlooting == "Cash")
                             {
-                                totaltake = totaltake + 5628;
+                                totaltake = totaltake + 5257;
                             }
                             if (textlooting == "Cash")
                             {
@@ -1609,7 +1609,7 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Cocaine")
                             {
-                                totaltake = totaltake + 9778;
+                                totaltake = totaltake + 9557;
                             }
                             if (case20ofdisplay)
                             {
@@ -1617,11 +1617,11 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Gold")
                             {
-                                totaltake = totaltake + 14128;
+                                totaltake = totaltake + 14257;
                             }
                             if (textlooting == "Cash")
                             {
-                                totaltake = totaltake + 5628;
+                                totaltake = totaltake + 5257;
                             }
                             if (textlooting == "Cash")
                             {
@@ -1681,7 +1681,7 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Cocaine")
                             {
-                                totaltake = totaltake + 9778;
+                                totaltake = totaltake + 9557;
                             }
                             if (case20ofdisplay)
                             {
@@ -1689,11 +1689,11 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Gold")
                             {
-                                totaltake = totaltake + 14128;
+                                totaltake = totaltake + 14257;
                             }
                             if (textlooting == "Cash")
                             {
-                                totaltake = totaltake + 5628;
+                                totaltake = totaltake + 5257;
                             }
                             if (textlooting == "Cash")
                             {
@@ -1737,7 +1737,7 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Cocaine")
                             {
-                                totaltake = totaltake + 9778;
+                                totaltake = totaltake + 9557;
                             }
                             if (case20ofdisplay)
                             {
@@ -1745,11 +1745,11 @@ namespace IslandTempleHeist
                             }
                             if (textlooting == "Gold")
                             {
-                                totaltake = totaltake + 14128;
+                                totaltake = totaltake + 14257;
                             }
                             if (textlooting == "Cash")
                             {
-                                totaltake = totaltake + 5628;
+                                totaltake = totaltake + 5257;
                             }
                             if (textlooting == "Cash")
                             {
@@ -1906,7 +1906,7 @@ namespace IslandTempleHeist
                     testText.Draw();
                     TakeDrawSprite();
                     Point cashmenu2base = new Point(1167, 687);
-                    cashmenu = new UIText("" + colorcash + "$" + takeint.ToString() + "" + colorcash + "," + take100int.ToString() + "", cashmenu2base, 0.50f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
+                    cashmenu = new UIText("" + colorcash + "$" + takeint.ToString() + "" + colorcash + "," + take100int.ToString("000") + "", cashmenu2base, 0.50f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
                     cashmenu.Enabled = true;
                     cashmenu.Draw();
                     // Millions change the layout to $M,0TT,HHH. The zero padding in 30 and 40
@@ -1922,11 +1922,11 @@ namespace IslandTempleHeist
                         millinttake = millinttake + 1;
                         takeint = 13;
                     }
-                    // Carries into thousands. The units restart at a fixed value (113 here, 100 in
-                    // later states) rather than at take100int minus 1000.
+                    // Carries into thousands. The units keep what is past 1000, so the take shown
+                    // is the take paid. The later states restart them at a fixed 100.
                     if (take100int > 999)
                     {
-                        take100int = 113;
+                        take100int = take100int - 1000;
                         takeint = takeint + 1;
                     }
                     break;

@@ -128,7 +128,7 @@ namespace IslandTempleHeist.Tests
             Assert.Equal(0, Game.Player.Money);
             Game.Player.WantedLevel = 0;
             Game.RunFrame();
-            Assert.Equal(4 * 6628 + 5257, Game.Player.Money);
+            Assert.Equal(5 * 5257, Game.Player.Money);
             Assert.Equal("~g~Heist passed.", UI.Subtitle);
             Assert.Empty(Heist.Stacks);
             Assert.Single(World.AllBlips);

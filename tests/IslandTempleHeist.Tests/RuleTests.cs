@@ -11,10 +11,10 @@ namespace IslandTempleHeist.Tests
     public class RuleTests
     {
         [Theory]
-        [InlineData("cash", "Cash", 278, "~g~cash", 4 * 6628 + 5257)]
+        [InlineData("cash", "Cash", 278, "~g~cash", 5 * 5257)]
         [InlineData("weed", "Weed", 469, "~g~weed", 5 * 7557)]
-        [InlineData("coke", "Coke", 514, "~m~coke", 4 * 9778 + 9557)]
-        [InlineData("gold", "Gold", 618, "~y~gold", 4 * 14128 + 14257)]
+        [InlineData("coke", "Coke", 514, "~m~coke", 5 * 9557)]
+        [InlineData("gold", "Gold", 618, "~y~gold", 5 * 14257)]
         public void EachLootType_HasItsOwnStackBlipAndPay(string loot, string name, int sprite, string label, int pay)
         {
             var h = new Heist("Blip Icon=76\nLoot=" + loot);
