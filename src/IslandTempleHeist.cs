@@ -123,8 +123,8 @@ namespace IslandTempleHeist
         private int simpleanim = -1;
         private Prop lootbagprop;
         /// <summary>
-        /// The path is relative to the game folder. Every MyIni.Read below reads this file again,
-        /// and values are compared case-sensitively.
+        /// The path is relative to the game folder. Every MyIni.Read below reads this file again.
+        /// Loot is compared as "Random" or, for a fixed loot type, in lower case.
         /// </summary>
         private IniFile MyIni = new IniFile(@"scripts/IslandTempleHeist.ini");
         private bool onwdri;
@@ -774,29 +774,29 @@ namespace IslandTempleHeist
                         }
                         else
                         {
-                            // For a fixed setting, the model name is built from the value's own
-                            // spelling, so the value must match the lower-case part of the prop
-                            // name, for example "cash".
-                            bmodel = "h4_prop_h4_" + MyIni.Read("Loot", "Settings") + "_stack_01a";
+                            // For a fixed setting, the model name is built from the value in lower
+                            // case, so the value must match that part of the prop name, for
+                            // example "cash" or "Cash".
+                            bmodel = "h4_prop_h4_" + MyIni.Read("Loot", "Settings").ToLower() + "_stack_01a";
                         }
-                        // These checks are lower-case. A value such as "Cash" leaves vmodel and
-                        // the sprite unchanged.
-                        if (MyIni.Read("Loot", "Settings") == "coke")
+                        // These checks are lower-case, so a value such as "Cash" sets vmodel and
+                        // the sprite too.
+                        if (MyIni.Read("Loot", "Settings").ToLower() == "coke")
                         {
                             vmodel = "Coke";
                             mai = 514;
                         }
-                        if (MyIni.Read("Loot", "Settings") == "gold")
+                        if (MyIni.Read("Loot", "Settings").ToLower() == "gold")
                         {
                             vmodel = "Gold";
                             mai = 618;
                         }
-                        if (MyIni.Read("Loot", "Settings") == "cash")
+                        if (MyIni.Read("Loot", "Settings").ToLower() == "cash")
                         {
                             vmodel = "Cash";
                             mai = 278;
                         }
-                        if (MyIni.Read("Loot", "Settings") == "weed")
+                        if (MyIni.Read("Loot", "Settings").ToLower() == "weed")
                         {
                             vmodel = "Weed";
                             mai = 469;
