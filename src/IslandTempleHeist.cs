@@ -2110,19 +2110,19 @@ namespace IslandTempleHeist
         }
         private void TakeDrawSprite()
         {
-            float opac = 0.85f;
-            float texty1 = 0.97f;
+            float screenx = 0.85f;
+            float screeny = 0.97f;
             // The value is fetched but not used below. Sizes are fixed screen fractions.
-            Vector3 lips = Function.Call<Vector3>(Hash.GET_TEXTURE_RESOLUTION, "timerbars", "all_black_bg");
-            float size = 0.21f;
-            float size4 = 0.04f;
-            float size5 = 0f;
-            System.Drawing.Color colorsize = System.Drawing.Color.White;
+            Vector3 resolution = Function.Call<Vector3>(Hash.GET_TEXTURE_RESOLUTION, "timerbars", "all_black_bg");
+            float width = 0.21f;
+            float height = 0.04f;
+            float rotation = 0f;
+            System.Drawing.Color spritecolor = System.Drawing.Color.White;
             // If the dictionary is not loaded yet, it is requested and the background is skipped
             // this frame. It appears on a later tick.
             if (Function.Call<bool>(Hash.HAS_STREAMED_TEXTURE_DICT_LOADED, "timerbars"))
             {
-                Function.Call(Hash.DRAW_SPRITE, "timerbars", "all_black_bg", opac, texty1, size, size4, size5, colorsize.R, colorsize.G, colorsize.B, colorsize.A);
+                Function.Call(Hash.DRAW_SPRITE, "timerbars", "all_black_bg", screenx, screeny, width, height, rotation, spritecolor.R, spritecolor.G, spritecolor.B, spritecolor.A);
             }
             else
             {
