@@ -1194,10 +1194,9 @@ namespace IslandTempleHeist
                     {
                         mai = 1;
                         tii = -1;
-                        var PlayerPed = Game.Player;
                         // totaltake is the real money paid. takeint, take100int and millinttake
                         // only drive the on-screen counter.
-                        PlayerPed.Money = PlayerPed.Money + totaltake;
+                        Game.Player.Money = Game.Player.Money + totaltake;
                         UI.ShowSubtitle("~g~Heist passed.", 9000);
                         music("HEI4_FIN_STOP_MUSIC");
                         wnt = -1;
@@ -2183,7 +2182,6 @@ namespace IslandTempleHeist
         /// </summary>
         private void spawnattatchedprop(string model, Vector3 pos, Vector3 rot, Prop parent)
         {
-            pos = new Vector3(pos.X, pos.Y, pos.Z);
             spawnproptolistrdr(model, pos, rot, true, true, attatchlist);
             temproprdr.AttachTo(parent, 0, pos, rot);
             if (nextnocollision)
@@ -2783,7 +2781,7 @@ namespace IslandTempleHeist
                 spawnproptolistrdr("ba_prop_battle_whiskey_opaque_s", bartenderped.Position, bartenderped.Rotation, true, false, proplist);
                 wb = temproprdr;
                 atip = false;
-                drinkp = new Vector3(bartenderped.Position.X + 1 - (float)0.5 + (float)0.200, bartenderped.Position.Y - 1.7f + (float)0.13, bartenderped.Position.Z + 0.83f + (float)0.183);
+                drinkp = new Vector3(bartenderped.Position.X + 1 - 0.5f + 0.200f, bartenderped.Position.Y - 1.7f + 0.13f, bartenderped.Position.Z + 0.83f + 0.183f);
                 drinkz = bartenderped.Rotation.Z - 90f;
                 vindex = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, drinkp.X, drinkp.Y, drinkp.Z, 0f, 0f, drinkz, 2);
                 Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, sg, vindex, "idle_a_shot_glass", "mini@strip_club@drink@idle_a", 1.0f, -1.0f, 0, 1148846080);
