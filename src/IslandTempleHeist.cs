@@ -138,7 +138,7 @@ namespace IslandTempleHeist
         private bool firstanimationforcayodone = false;
         private float bagrangefloat2 = 0.4f;
         private Blip depoblip;
-        private bool cashnuts = false;
+        private bool handatstack = false;
         private Prop handcashpropasd;
         private int animationindexint;
         private int grindsoundint;
@@ -151,7 +151,7 @@ namespace IslandTempleHeist
         private int mouthtimer;
         private bool trolleylooting1active = true;
         private bool invc;
-        private bool backingass2 = false;
+        private bool lasthandful = false;
         private Prop ad;
         private Prop bd;
         private Prop cd;
@@ -169,7 +169,7 @@ namespace IslandTempleHeist
         private Prop key2;
         private int deleteswitch = -1;
         private int tlistval;
-        private bool speakthatshit = false;
+        private bool showtapprompt = false;
         private SoundPlayer soundPlayer;
         private string vmodel2;
         private string vmodel;
@@ -1319,7 +1319,7 @@ namespace IslandTempleHeist
             }
             // The "Cocaine" check here matches because createtablelootingscene rewrites "Coke" to
             // "Cocaine".
-            if (speakthatshit)
+            if (showtapprompt)
             {
                 if (textlooting == "Cash")
                 {
@@ -1343,7 +1343,7 @@ namespace IslandTempleHeist
                 // Start of a grab. The worn bag is hidden and replaced by a bag prop that is
                 // animated with the player.
                 case 30:
-                    cashnuts = false;
+                    handatstack = false;
                     eqbag(false);
                     Model modelasd = new Model("h4_p_h4_m_bag_var22_arm_s");
                     // If the model is not valid, the state stays at 30 and the request is retried
@@ -1368,7 +1368,7 @@ namespace IslandTempleHeist
                 case 40:
                     if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, playerentercasht1) > 0.99f)
                     {
-                        speakthatshit = true;
+                        showtapprompt = true;
                         Game.Player.Character.Task.ClearAll();
                         cashtablelooting1index2 = 50;
                         cashanimt1index2 = 0;
@@ -1451,18 +1451,18 @@ namespace IslandTempleHeist
                             }
                             Function.Call(Hash.REQUEST_SCRIPT_AUDIO_BANK, "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
                             Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "ROBBERY_MONEY_TOTAL", "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
-                            cashnuts = false;
-                            backingass2 = true;
+                            handatstack = false;
+                            lasthandful = true;
                             key1agg = true;
                             cashtable1blip2.Remove();
                             Game.Player.CanControlCharacter = false;
                             cashtablelooting1index2 = 90;
-                            cashnuts = false;
+                            handatstack = false;
                         }
                     }
-                    // backingass2 is set by a finishing grab above, so the exit starts on this
+                    // lasthandful is set by a finishing grab above, so the exit starts on this
                     // same tick.
-                    if (backingass2)
+                    if (lasthandful)
                     {
                         key1agg = true;
                         cashtable1blip2.Remove();
@@ -1470,13 +1470,13 @@ namespace IslandTempleHeist
                         cashtablelooting1index2 = 90;
                     }
                     // A handful counts only after the hand has come within range of the stack
-                    // (cashnuts) and then within range of the bag. This stops one reach from being
-                    // counted on several ticks.
+                    // (handatstack) and then within range of the bag. This stops one reach from
+                    // being counted on several ticks.
                     if (handcashprop.Position.DistanceTo(cashprop2.Position) < tablerangefloat2)
                     {
-                        cashnuts = true;
+                        handatstack = true;
                     }
-                    if (cashnuts)
+                    if (handatstack)
                     {
                         if (handcashprop.Position.DistanceTo(bagprop.Position) < bagrangefloat2)
                         {
@@ -1519,9 +1519,9 @@ namespace IslandTempleHeist
                             }
                             Function.Call(Hash.REQUEST_SCRIPT_AUDIO_BANK, "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
                             Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "ROBBERY_MONEY_TOTAL", "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
-                            cashnuts = false;
+                            handatstack = false;
                             cashtablelooting1index2 = 60;
-                            cashnuts = false;
+                            handatstack = false;
                         }
                     }
                     break;
@@ -1585,19 +1585,19 @@ namespace IslandTempleHeist
                             }
                             Function.Call(Hash.REQUEST_SCRIPT_AUDIO_BANK, "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
                             Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "ROBBERY_MONEY_TOTAL", "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
-                            backingass2 = true;
+                            lasthandful = true;
                             key1agg = true;
                             cashtable1blip2.Remove();
                             Game.Player.CanControlCharacter = false;
                             cashtablelooting1index2 = 90;
-                            cashnuts = false;
+                            handatstack = false;
                         }
                     }
                     if (handcashprop.Position.DistanceTo(cashprop2.Position) < tablerangefloat2)
                     {
-                        cashnuts = true;
+                        handatstack = true;
                     }
-                    if (cashnuts)
+                    if (handatstack)
                     {
                         if (handcashprop.Position.DistanceTo(bagprop.Position) < bagrangefloat2)
                         {
@@ -1640,12 +1640,12 @@ namespace IslandTempleHeist
                             }
                             Function.Call(Hash.REQUEST_SCRIPT_AUDIO_BANK, "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
                             Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "ROBBERY_MONEY_TOTAL", "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
-                            cashnuts = false;
+                            handatstack = false;
                             cashtablelooting1index2 = 60;
-                            cashnuts = false;
+                            handatstack = false;
                         }
                     }
-                    if (backingass2)
+                    if (lasthandful)
                     {
                         key1agg = true;
                         cashtable1blip2.Remove();
@@ -1712,20 +1712,20 @@ namespace IslandTempleHeist
                             }
                             Function.Call(Hash.REQUEST_SCRIPT_AUDIO_BANK, "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
                             Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "ROBBERY_MONEY_TOTAL", "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
-                            cashnuts = false;
-                            backingass2 = true;
+                            handatstack = false;
+                            lasthandful = true;
                             key1agg = true;
                             cashtable1blip2.Remove();
                             Game.Player.CanControlCharacter = false;
                             cashtablelooting1index2 = 90;
-                            cashnuts = false;
+                            handatstack = false;
                         }
                     }
                     if (handcashprop.Position.DistanceTo(cashprop2.Position) < tablerangefloat2)
                     {
-                        cashnuts = true;
+                        handatstack = true;
                     }
-                    if (cashnuts)
+                    if (handatstack)
                     {
                         if (handcashprop.Position.DistanceTo(bagprop.Position) < bagrangefloat2)
                         {
@@ -1768,12 +1768,12 @@ namespace IslandTempleHeist
                             }
                             Function.Call(Hash.REQUEST_SCRIPT_AUDIO_BANK, "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
                             Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "ROBBERY_MONEY_TOTAL", "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
-                            cashnuts = false;
+                            handatstack = false;
                             cashtablelooting1index2 = 70;
-                            cashnuts = false;
+                            handatstack = false;
                         }
                     }
-                    if (backingass2)
+                    if (lasthandful)
                     {
                         key1agg = true;
                         cashtable1blip2.Remove();
@@ -1786,7 +1786,7 @@ namespace IslandTempleHeist
                 case 90:
                     lootcollected++;
                     sidelooted = true;
-                    speakthatshit = false;
+                    showtapprompt = false;
                     Game.Player.CanControlCharacter = true;
                     b1l = true;
                     lootcam = false;
@@ -1810,7 +1810,7 @@ namespace IslandTempleHeist
                     {
                         Game.Player.Character.IsInvincible = false;
                         scrmtimer = Game.GameTime;
-                        backingass2 = false;
+                        lasthandful = false;
                         cashprop2.Delete();
                         Game.Player.Character.Task.ClearAll();
                         cashtablelooting1index2 = -1;
@@ -2047,14 +2047,14 @@ namespace IslandTempleHeist
         /// </summary>
         private void createtablelootingscene(Prop loot, Blip blip, string text)
         {
-            cashnuts = false;
+            handatstack = false;
             lootcam = true;
             heistactive = true;
             tii = 0;
             // Holds the main machine in 41 so the loot prompts in 4 cannot start a second grab
             // while this one runs.
             mai = 41;
-            backingass2 = false;
+            lasthandful = false;
             cashtable1blip2 = blip;
             textlooting = text;
             if(textlooting == "Coke")
