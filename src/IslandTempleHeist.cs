@@ -216,7 +216,7 @@ namespace IslandTempleHeist
         private List<Prop> proplist2 = new List<Prop>();
         private int millinttake;
         private string colorcash;
-        private int totalchecker;
+        private int lastseentake;
         private List<Prop> attatchlist = new List<Prop>();
         private List<Blip> objblips = new List<Blip>();
         private List<Blip> objblips2 = new List<Blip>();
@@ -227,7 +227,7 @@ namespace IslandTempleHeist
         private int playergrabcashREALtrollyt1;
         private int lindexphasenum;
         private string cashorgoldanimtable22;
-        private int totaltimechecker;
+        private int flashstarttime;
         private bool nextnocollision = false;
         private string proanimi2;
         private int gateshotcount2;
@@ -253,7 +253,7 @@ namespace IslandTempleHeist
         private Blip cashtable1blip2;
         private int takeint;
         private int take100int;
-        private UIText testText;
+        private UIText takelabel;
         private bool animover;
         private int saindex3;
         private Ped bartenderped;
@@ -298,7 +298,7 @@ namespace IslandTempleHeist
         private int wept;
         private bool cam8;
         private int demoncoren;
-        private int ccsai = -1;
+        private int takeflashstate = -1;
         private Vector3 bp;
         private float bz;
         private int cashtablelooting1index2 = -1;
@@ -318,7 +318,7 @@ namespace IslandTempleHeist
         private bool b1l;
         private bool b2l;
         private string sidemodel;
-        private int tii = -1;
+        private int takecounterstate = -1;
         private int loc;
         private bool deb = false;
         private Vector3 frnt;
@@ -368,8 +368,9 @@ namespace IslandTempleHeist
         }
         /// <summary>
         /// Runs once per game tick. The switches below are independent state machines, and each is
-        /// driven by its own index field: mai, ccsai, cashtablelooting1index2, cashanimt1index2,
-        /// helpttext and tii. A value of -1, or any value with no case, leaves that machine idle.
+        /// driven by its own index field: mai, takeflashstate, cashtablelooting1index2,
+        /// cashanimt1index2, helpttext and takecounterstate. A value of -1, or any value with no
+        /// case, leaves that machine idle.
         /// </summary>
         private void onTick(object sender, EventArgs e)
         {
@@ -421,8 +422,8 @@ namespace IslandTempleHeist
                         }
                     }
                     pedlist.Clear();
-                    // clearall resets mai to 1 and tii to -1 and sets heistactive to false, so the
-                    // value from before that call is kept for the check below.
+                    // clearall resets mai to 1 and takecounterstate to -1 and sets heistactive to
+                    // false, so the value from before that call is kept for the check below.
                     bool heistwasactive = heistactive;
                     clearall();
                     Wait(4000);
@@ -624,15 +625,16 @@ namespace IslandTempleHeist
                         music("HEI4_FIN_SAFE_ROOM");
                         Function.Call(Hash.REQUEST_ANIM_DICT, "anim@scripted@heist@ig2_hand_lever@male@");
                         // The take counters are reset here, so a new run starts the on-screen take
-                        // at $0, and the green flash machine (ccsai) starts again from that take.
+                        // at $0, and the green flash machine (takeflashstate) starts again from
+                        // that take.
                         take100int = 0;
                         takeint = 0;
                         millinttake = 0;
                         totaltake = 0;
-                        ccsai = 0;
+                        takeflashstate = 0;
                         heistactive = true;
                         mai = 2;
-                        tii = 0;
+                        takecounterstate = 0;
                         // Raises the wanted level to at least 3 without lowering a level of 4 or
                         // 5.
                         if(Game.Player.WantedLevel < 4)
@@ -1193,7 +1195,7 @@ namespace IslandTempleHeist
                     if (Game.Player.WantedLevel == 0)
                     {
                         mai = 1;
-                        tii = -1;
+                        takecounterstate = -1;
                         // totaltake is the real money paid. takeint, take100int and millinttake
                         // only drive the on-screen counter.
                         Game.Player.Money = Game.Player.Money + totaltake;
@@ -1247,7 +1249,7 @@ namespace IslandTempleHeist
                 // and removes loot stacks and blips without paying out.
                 case 6:
                     UI.ShowSubtitle("~r~You got too far away.", 9000);
-                    tii = -1;
+                    takecounterstate = -1;
                     music("HEI4_FIN_STOP_MUSIC");
                     Function.Call(Hash.SET_AUDIO_FLAG, "WantedMusicDisabled", false);
                     heistactive = false;
@@ -1295,25 +1297,25 @@ namespace IslandTempleHeist
             }
             // Makes the take text flash green for about 500 ms of game time whenever totaltake
             // grows. A second copy of this machine runs later in the same tick.
-            switch (ccsai)
+            switch (takeflashstate)
             {
                 case 0:
                     colorcash = "~w~";
-                    totalchecker = totaltake;
-                    ccsai = 10;
+                    lastseentake = totaltake;
+                    takeflashstate = 10;
                     break;
                 case 10:
-                    if (totalchecker < totaltake)
+                    if (lastseentake < totaltake)
                     {
                         colorcash = "~g~";
-                        totaltimechecker = Game.GameTime;
-                        ccsai = 20;
+                        flashstarttime = Game.GameTime;
+                        takeflashstate = 20;
                     }
                     break;
                 case 20:
-                    if (Game.GameTime > totaltimechecker + 500)
+                    if (Game.GameTime > flashstarttime + 500)
                     {
-                        ccsai = 0;
+                        takeflashstate = 0;
                     }
                     break;
             }
@@ -1880,17 +1882,17 @@ namespace IslandTempleHeist
             // The take counter is drawn from separate parts: millinttake is millions, takeint is
             // thousands and take100int is the last three digits. The states add padding and
             // separators as takeint grows.
-            switch (tii)
+            switch (takecounterstate)
             {
                 case 0:
                     TakeDrawSprite();
                     Point takeuibase = new Point(1100, 689);
-                    testText = new UIText("TAKE", takeuibase, 0.40f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
-                    testText.Enabled = true;
-                    tii = 10;
+                    takelabel = new UIText("TAKE", takeuibase, 0.40f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
+                    takelabel.Enabled = true;
+                    takecounterstate = 10;
                     break;
                 case 10:
-                    testText.Draw();
+                    takelabel.Draw();
                     TakeDrawSprite();
                     Point cashmenubase = new Point(1167, 687);
                     cashmenu = new UIText("" + colorcash + "$" + takeint.ToString() + "", cashmenubase, 0.50f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
@@ -1898,11 +1900,11 @@ namespace IslandTempleHeist
                     cashmenu.Draw();
                     if (takeint > 0)
                     {
-                        tii = 20;
+                        takecounterstate = 20;
                     }
                     break;
                 case 20:
-                    testText.Draw();
+                    takelabel.Draw();
                     TakeDrawSprite();
                     Point cashmenu2base = new Point(1167, 687);
                     cashmenu = new UIText("" + colorcash + "$" + takeint.ToString() + "" + colorcash + "," + take100int.ToString("000") + "", cashmenu2base, 0.50f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
@@ -1912,7 +1914,7 @@ namespace IslandTempleHeist
                     // covers a takeint of fewer than three digits.
                     if (millinttake == 1)
                     {
-                        tii = 30;
+                        takecounterstate = 30;
                     }
                     // Past 999 thousand, a million is carried, and the thousands restart at a
                     // fixed 13 rather than at takeint minus 1000.
@@ -1930,7 +1932,7 @@ namespace IslandTempleHeist
                     }
                     break;
                 case 30:
-                    testText.Draw();
+                    takelabel.Draw();
                     TakeDrawSprite();
                     Point cashmenu3base = new Point(1167, 687);
                     cashmenu = new UIText("" + colorcash + "$" + millinttake.ToString() + "" + colorcash + "," + colorcash + "00" + takeint.ToString() + "" + colorcash + "," + take100int.ToString() + "", cashmenu3base, 0.50f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
@@ -1938,7 +1940,7 @@ namespace IslandTempleHeist
                     cashmenu.Draw();
                     if (takeint > 9)
                     {
-                        tii = 40;
+                        takecounterstate = 40;
                     }
                     if (takeint > 999)
                     {
@@ -1952,7 +1954,7 @@ namespace IslandTempleHeist
                     }
                     break;
                 case 40:
-                    testText.Draw();
+                    takelabel.Draw();
                     TakeDrawSprite();
                     Point cashmenu4base = new Point(1167, 687);
                     cashmenu = new UIText("" + colorcash + "$" + millinttake.ToString() + "" + colorcash + "," + colorcash + "0" + takeint.ToString() + "" + colorcash + "," + take100int.ToString() + "", cashmenu4base, 0.50f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
@@ -1965,7 +1967,7 @@ namespace IslandTempleHeist
                     }
                     if (takeint > 99)
                     {
-                        tii = 50;
+                        takecounterstate = 50;
                     }
                     if (take100int > 999)
                     {
@@ -1974,7 +1976,7 @@ namespace IslandTempleHeist
                     }
                     break;
                 case 50:
-                    testText.Draw();
+                    takelabel.Draw();
                     TakeDrawSprite();
                     Point cashmenup5base = new Point(1167, 687);
                     cashmenu = new UIText("" + colorcash + "$" + millinttake.ToString() + "" + colorcash + "," + takeint.ToString() + "" + colorcash + "," + take100int.ToString() + "", cashmenup5base, 0.50f, System.Drawing.Color.White, Font.ChaletLondon, true, true, true);
@@ -1982,7 +1984,7 @@ namespace IslandTempleHeist
                     cashmenu.Draw();
                     if (takeint < 99)
                     {
-                        tii = 30;
+                        takecounterstate = 30;
                     }
                     if (takeint > 999)
                     {
@@ -1996,25 +1998,25 @@ namespace IslandTempleHeist
                     }
                     break;
             }
-            switch (ccsai)
+            switch (takeflashstate)
             {
                 case 0:
                     colorcash = "~w~";
-                    totalchecker = totaltake;
-                    ccsai = 10;
+                    lastseentake = totaltake;
+                    takeflashstate = 10;
                     break;
                 case 10:
-                    if (totalchecker < totaltake)
+                    if (lastseentake < totaltake)
                     {
                         colorcash = "~g~";
-                        totaltimechecker = Game.GameTime;
-                        ccsai = 20;
+                        flashstarttime = Game.GameTime;
+                        takeflashstate = 20;
                     }
                     break;
                 case 20:
-                    if (Game.GameTime > totaltimechecker + 500)
+                    if (Game.GameTime > flashstarttime + 500)
                     {
-                        ccsai = 0;
+                        takeflashstate = 0;
                     }
                     break;
             }
@@ -2050,7 +2052,7 @@ namespace IslandTempleHeist
             handatstack = false;
             lootcam = true;
             heistactive = true;
-            tii = 0;
+            takecounterstate = 0;
             // Holds the main machine in 41 so the loot prompts in 4 cannot start a second grab
             // while this one runs.
             mai = 41;
@@ -2277,7 +2279,7 @@ namespace IslandTempleHeist
                 }
             }
             mai = 1;
-            tii = -1;
+            takecounterstate = -1;
         }
         /// <summary>
         /// Full reset. It clears the mission state, deletes peds, interior peds, hostages, blips
@@ -2290,7 +2292,7 @@ namespace IslandTempleHeist
             dindexlist.Clear();
             rootlist.Clear();
             holding = false;
-            tii = -1;
+            takecounterstate = -1;
             mai = 1;
             heistactive = false;
             hei = -1;
