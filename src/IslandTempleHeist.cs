@@ -187,7 +187,7 @@ namespace IslandTempleHeist
         private Vector3 al;
         private bool cs = true;
         private int displaytextcashindex = -1;
-        private int saindex;
+        private int leverscene;
         private Prop paep;
         private Ped c1;
         private Ped c2;
@@ -467,8 +467,8 @@ namespace IslandTempleHeist
                     World.SetRelationshipBetweenGroups(Relationship.Hate, Game.GenerateHash("m8tgardscum4"), Game.Player.Character.RelationshipGroup);
                     // int.Parse throws if the Blip Icon setting is missing or not a number, and
                     // that aborts the setup tick.
-                    var bi1 = int.Parse(MyIni.Read("Blip Icon", "Settings"));
-                    spawnblip(new Vector3(3551.0990f, 2587.1929f, 8.4367f), "Island Temple", bi1, (BlipColor)57, true, false, false, objblips);
+                    var blipicon = int.Parse(MyIni.Read("Blip Icon", "Settings"));
+                    spawnblip(new Vector3(3551.0990f, 2587.1929f, 8.4367f), "Island Temple", blipicon, (BlipColor)57, true, false, false, objblips);
                     mai = 1;
                     // Each spawnproptolistrdr call leaves its prop in temproprdr. The next line
                     // captures it as the root that the following attached props are positioned
@@ -708,11 +708,11 @@ namespace IslandTempleHeist
                             soundPlayer = new SoundPlayer();
                             // The synchronized scene is anchored at the lever's position and
                             // rotation, so the player's and the lever's animations line up.
-                            // saindex is polled in case 31.
-                            saindex = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, lever.Position.X, lever.Position.Y, lever.Position.Z, lever.Rotation.X, lever.Rotation.Y, lever.Rotation.Z, 2);
-                            Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, saindex, "anim@scripted@heist@ig2_hand_lever@male@", "enter", 4.0f, -15.0f, 3341, 16, 1148846080, 0);
+                            // leverscene is polled in case 31.
+                            leverscene = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, lever.Position.X, lever.Position.Y, lever.Position.Z, lever.Rotation.X, lever.Rotation.Y, lever.Rotation.Z, 2);
+                            Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, leverscene, "anim@scripted@heist@ig2_hand_lever@male@", "enter", 4.0f, -15.0f, 3341, 16, 1148846080, 0);
                             Function.Call((Hash)0x40FDEDB72F8293B2, Game.Player.Character);
-                            Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, lever, saindex, "enter_lever", "anim@scripted@heist@ig2_hand_lever@male@", 1.0f, -1.0f, 0, 1148846080);
+                            Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, lever, leverscene, "enter_lever", "anim@scripted@heist@ig2_hand_lever@male@", 1.0f, -1.0f, 0, 1148846080);
                             mai = 31;
                         }
                     }
@@ -726,7 +726,7 @@ namespace IslandTempleHeist
                     UI.ShowSubtitle("Find a way to reveal the ~y~hidden vault.");
                     // The phase runs from 0 to 1. Waiting for 0.99 avoids missing the end on a
                     // tick where the scene has already stopped just short of 1.
-                    if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, saindex) > 0.990f)
+                    if (Function.Call<float>(Hash.GET_SYNCHRONIZED_SCENE_PHASE, leverscene) > 0.990f)
                     {
                         Game.Player.Character.Task.ClearAll();
                         Game.Player.Character.IsInvincible = false;
@@ -742,8 +742,8 @@ namespace IslandTempleHeist
                         {
                             // The range is 0 to 18, giving cash 6/19, weed 4/19, coke 5/19 and
                             // gold 4/19 of the draws.
-                            int rint = Function.Call<int>(Hash.GET_RANDOM_INT_IN_RANGE, 0, 19);
-                            if (rint < 6)
+                            int lootdraw = Function.Call<int>(Hash.GET_RANDOM_INT_IN_RANGE, 0, 19);
+                            if (lootdraw < 6)
                             {
                                 bmodel = "h4_prop_h4_cash_stack_01a";
                                 vmodel = "Cash";
@@ -752,21 +752,21 @@ namespace IslandTempleHeist
                                 mai = 278;
                                 bc = BlipColor.Green;
                             }
-                            if (rint > 5 && rint < 10)
+                            if (lootdraw > 5 && lootdraw < 10)
                             {
                                 bmodel = "h4_prop_h4_weed_stack_01a";
                                 vmodel = "Weed";
                                 mai = 469;
                                 bc = (BlipColor)52;
                             }
-                            if (rint > 9 && rint < 15)
+                            if (lootdraw > 9 && lootdraw < 15)
                             {
                                 bmodel = "h4_prop_h4_coke_stack_01a";
                                 vmodel = "Coke";
                                 mai = 514;
                                 bc = BlipColor.White;
                             }
-                            if (rint > 14)
+                            if (lootdraw > 14)
                             {
                                 bmodel = "h4_prop_h4_gold_stack_01a";
                                 vmodel = "Gold";
@@ -1347,14 +1347,14 @@ namespace IslandTempleHeist
                 case 30:
                     handatstack = false;
                     eqbag(false);
-                    Model modelasd = new Model("h4_p_h4_m_bag_var22_arm_s");
+                    Model bagmodel = new Model("h4_p_h4_m_bag_var22_arm_s");
                     // If the model is not valid, the state stays at 30 and the request is retried
                     // every tick.
-                    modelasd.Request(10000);
-                    if (modelasd.IsValid && modelasd.IsInCdImage)
+                    bagmodel.Request(10000);
+                    if (bagmodel.IsValid && bagmodel.IsInCdImage)
                     {
-                        while (!modelasd.IsLoaded) Wait(50);
-                        bagprop = World.CreateProp(modelasd, Game.Player.Character.Position, false, false);
+                        while (!bagmodel.IsLoaded) Wait(50);
+                        bagprop = World.CreateProp(bagmodel, Game.Player.Character.Position, false, false);
                         bagprop.HasCollision = false;
                         // Only the table's yaw is used, so the scene stays level even if the stack
                         // prop is tilted.
@@ -1835,12 +1835,12 @@ namespace IslandTempleHeist
             {
                 case 0:
                     Function.Call(Hash.REQUEST_ANIM_DICT, "anim@heists@ornate_bank@cash_trolley");
-                    Model model22 = new Model("hei_prop_heist_cash_pile");
-                    model22.Request(10000);
-                    if (model22.IsValid && model22.IsInCdImage)
+                    Model handmodel = new Model("hei_prop_heist_cash_pile");
+                    handmodel.Request(10000);
+                    if (handmodel.IsValid && handmodel.IsInCdImage)
                     {
-                        while (!model22.IsLoaded) Wait(50);
-                        handcashprop = World.CreateProp(model22, Game.Player.Character.Position, Game.Player.Character.Rotation, false, false);
+                        while (!handmodel.IsLoaded) Wait(50);
+                        handcashprop = World.CreateProp(handmodel, Game.Player.Character.Position, Game.Player.Character.Rotation, false, false);
                         handcashprop.IsVisible = false;
                     }
                     cashanimt1int = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, cashprop2.Position.X, cashprop2.Position.Y, cashprop2.Position.Z, 0f, 0f, cashprop2.Rotation.Z, 2);
@@ -2154,13 +2154,13 @@ namespace IslandTempleHeist
         /// </summary>
         private void spawnproptolistrdr(string modelname, Vector3 pos, Vector3 rot, bool freeze, bool collision, List<Prop> list)
         {
-            Model model2 = new Model(modelname);
-            model2.Request(10000);
-            if (model2.IsValid && model2.IsInCdImage)
+            Model model = new Model(modelname);
+            model.Request(10000);
+            if (model.IsValid && model.IsInCdImage)
             {
                 temproprdr = null;
-                while (!model2.IsLoaded) Wait(50);
-                temproprdr = World.CreateProp(model2, pos, rot, false, false);
+                while (!model.IsLoaded) Wait(50);
+                temproprdr = World.CreateProp(model, pos, rot, false, false);
                 while (!Function.Call<bool>(Hash.DOES_ENTITY_EXIST, temproprdr)) Wait(50);
                 if (deco)
                 {
