@@ -700,7 +700,7 @@ namespace IslandTempleHeist
                     // A 1.6 m radius around the lever box decides when the prompt shows.
                     if (Game.Player.Character.Position.DistanceTo(lever.Position) < 1.6000f)
                     {
-                        DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to use the lever.");
+                        DisplayHelpText("Press ~INPUT_CONTEXT~ to use the lever.");
                         if (Game.IsControlJustPressed(2, GTA.Control.Context))
                         {
                             Game.Player.Character.IsInvincible = true;
@@ -906,7 +906,7 @@ namespace IslandTempleHeist
                         {
                             if (l1.Model == "h4_prop_h4_cash_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     // Parks the looting machine at -2, which has no case, until
@@ -918,7 +918,7 @@ namespace IslandTempleHeist
                             }
                             if (l1.Model == "h4_prop_h4_weed_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -928,7 +928,7 @@ namespace IslandTempleHeist
                             }
                             if (l1.Model == "h4_prop_h4_coke_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -938,7 +938,7 @@ namespace IslandTempleHeist
                             }
                             if (l1.Model == "h4_prop_h4_gold_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -954,7 +954,7 @@ namespace IslandTempleHeist
                         {
                             if (l2.Model == "h4_prop_h4_cash_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -964,7 +964,7 @@ namespace IslandTempleHeist
                             }
                             if (l2.Model == "h4_prop_h4_weed_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -974,7 +974,7 @@ namespace IslandTempleHeist
                             }
                             if (l2.Model == "h4_prop_h4_coke_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -984,7 +984,7 @@ namespace IslandTempleHeist
                             }
                             if (l2.Model == "h4_prop_h4_gold_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1000,7 +1000,7 @@ namespace IslandTempleHeist
                         {
                             if (l3.Model == "h4_prop_h4_cash_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1010,7 +1010,7 @@ namespace IslandTempleHeist
                             }
                             if (l3.Model == "h4_prop_h4_weed_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1020,7 +1020,7 @@ namespace IslandTempleHeist
                             }
                             if (l3.Model == "h4_prop_h4_coke_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1030,7 +1030,7 @@ namespace IslandTempleHeist
                             }
                             if (l3.Model == "h4_prop_h4_gold_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1046,7 +1046,7 @@ namespace IslandTempleHeist
                         {
                             if (l4.Model == "h4_prop_h4_cash_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1056,7 +1056,7 @@ namespace IslandTempleHeist
                             }
                             if (l4.Model == "h4_prop_h4_weed_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1066,7 +1066,7 @@ namespace IslandTempleHeist
                             }
                             if (l4.Model == "h4_prop_h4_coke_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1076,7 +1076,7 @@ namespace IslandTempleHeist
                             }
                             if (l4.Model == "h4_prop_h4_gold_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1092,7 +1092,7 @@ namespace IslandTempleHeist
                         {
                             if (l5.Model == "h4_prop_h4_cash_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1102,7 +1102,7 @@ namespace IslandTempleHeist
                             }
                             if (l5.Model == "h4_prop_h4_weed_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1112,7 +1112,7 @@ namespace IslandTempleHeist
                             }
                             if (l5.Model == "h4_prop_h4_coke_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1122,7 +1122,7 @@ namespace IslandTempleHeist
                             }
                             if (l5.Model == "h4_prop_h4_gold_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1138,7 +1138,7 @@ namespace IslandTempleHeist
                         {
                             if (l6.Model == "h4_prop_h4_cash_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~cash.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1148,7 +1148,7 @@ namespace IslandTempleHeist
                             }
                             if (l6.Model == "h4_prop_h4_weed_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~g~weed.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1158,7 +1158,7 @@ namespace IslandTempleHeist
                             }
                             if (l6.Model == "h4_prop_h4_coke_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~m~coke.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1168,7 +1168,7 @@ namespace IslandTempleHeist
                             }
                             if (l6.Model == "h4_prop_h4_gold_stack_01a")
                             {
-                                DisplayexitDCHstarthelp("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
+                                DisplayHelpText("Press ~INPUT_CONTEXT~ to start grabbing the ~y~gold.");
                                 if (Game.IsControlJustPressed(2, GTA.Control.Context))
                                 {
                                     cashtablelooting1index2 = -2;
@@ -1325,19 +1325,19 @@ namespace IslandTempleHeist
             {
                 if (textlooting == "Cash")
                 {
-                    DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~g~cash.");
+                    DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~g~cash.");
                 }
                 if (textlooting == "Cocaine")
                 {
-                    DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~m~coke.");
+                    DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~m~coke.");
                 }
                 if (textlooting == "Weed")
                 {
-                    DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~g~weed.");
+                    DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~g~weed.");
                 }
                 if (textlooting == "Gold")
                 {
-                    DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~y~gold.");
+                    DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~y~gold.");
                 }
             }
             switch (cashtablelooting1index2)
@@ -1861,19 +1861,19 @@ namespace IslandTempleHeist
                 case 0:
                     if (vaultcontstring == "Coke")
                     {
-                        DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~m~Coke.");
+                        DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~m~Coke.");
                     }
                     if (vaultcontstring == "Cash")
                     {
-                        DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~g~Cash.");
+                        DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~g~Cash.");
                     }
                     if (vaultcontstring == "Gold")
                     {
-                        DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~y~Gold.");
+                        DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~y~Gold.");
                     }
                     if (vaultcontstring == "Diamonds")
                     {
-                        DisplayexitDCHstarthelp("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~p~Diamonds.");
+                        DisplayHelpText("Repeatedly tap ~INPUT_SCRIPT_RDOWN~ to quickly grab the ~p~Diamonds.");
                     }
                     break;
                 case -1:
@@ -2036,7 +2036,7 @@ namespace IslandTempleHeist
         /// Shows text as a one-frame help prompt. It has to be called every tick for the prompt to
         /// stay on screen.
         /// </summary>
-        private void DisplayexitDCHstarthelp(string text)
+        private void DisplayHelpText(string text)
         {
             Function.Call((Hash)0x8509B634FBE7DA11, "STRING");
             Function.Call(Hash.ADD_TEXT_COMPONENT_SUBSTRING_PLAYER_NAME, text);
