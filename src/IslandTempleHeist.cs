@@ -226,7 +226,7 @@ namespace IslandTempleHeist
         private string panimi2;
         private int playergrabcashREALtrollyt1;
         private int lindexphasenum;
-        private string cashorgoldanimtable22;
+        private string stackclip;
         private int flashstarttime;
         private bool nextnocollision = false;
         private string proanimi2;
@@ -241,7 +241,7 @@ namespace IslandTempleHeist
         private Vector3 upperpanel;
         private int playergrabcasht1;
         private List<Vehicle> vehlist2 = new List<Vehicle>();
-        private string cashorgoldanimtable21;
+        private string grabanimdict;
         private Blip crateb;
         private int pr2;
         private bool deco = false;
@@ -250,7 +250,7 @@ namespace IslandTempleHeist
         private int t1i;
         private int t2i;
         private int t3i;
-        private Blip cashtable1blip2;
+        private Blip grabstackblip;
         private int takeint;
         private int take100int;
         private UIText takelabel;
@@ -264,7 +264,7 @@ namespace IslandTempleHeist
         private UIText cashmenu;
         private int removestufftimer;
         private WeaponHash gun;
-        private Prop cashprop2;
+        private Prop grabstack;
         private int playerentercasht1;
         private int totaltake;
         private int lootcollected;
@@ -1358,10 +1358,10 @@ namespace IslandTempleHeist
                         bagprop.HasCollision = false;
                         // Only the table's yaw is used, so the scene stays level even if the stack
                         // prop is tilted.
-                        playerentercasht1 = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, cashprop2.Position.X, cashprop2.Position.Y, cashprop2.Position.Z, 0f, 0f, cashprop2.Rotation.Z, 2);
-                        Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, playerentercasht1, cashorgoldanimtable21, "enter", 1.0f, -1.0f, 3341, 16, 1148846080, 0);
+                        playerentercasht1 = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, grabstack.Position.X, grabstack.Position.Y, grabstack.Position.Z, 0f, 0f, grabstack.Rotation.Z, 2);
+                        Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, playerentercasht1, grabanimdict, "enter", 1.0f, -1.0f, 3341, 16, 1148846080, 0);
                         Function.Call((Hash)0x40FDEDB72F8293B2, Game.Player.Character);
-                        Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, bagprop, playerentercasht1, "enter_bag", cashorgoldanimtable21, 1.0f, -1.0f, 0, 1148846080);
+                        Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, bagprop, playerentercasht1, "enter_bag", grabanimdict, 1.0f, -1.0f, 0, 1148846080);
                         Game.Player.CanControlCharacter = true;
                         Wait(10);
                         cashtablelooting1index2 = 40;
@@ -1379,10 +1379,10 @@ namespace IslandTempleHeist
                 // Each pass through 50 starts one grab cycle. cashanimt1index2 was set to 0 in
                 // case 40, which attaches the hidden hand prop that marks where the hand is.
                 case 50:
-                    playergrabcasht1 = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, cashprop2.Position.X, cashprop2.Position.Y, cashprop2.Position.Z, 0f, 0f, cashprop2.Rotation.Z, 2);
-                    Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, playergrabcasht1, cashorgoldanimtable21, "grab", 1.0f, -1.0f, 3341, 16, 1148846080, 0);
+                    playergrabcasht1 = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, grabstack.Position.X, grabstack.Position.Y, grabstack.Position.Z, 0f, 0f, grabstack.Rotation.Z, 2);
+                    Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, playergrabcasht1, grabanimdict, "grab", 1.0f, -1.0f, 3341, 16, 1148846080, 0);
                     Function.Call((Hash)0x40FDEDB72F8293B2, Game.Player.Character);
-                    Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, bagprop, playergrabcasht1, "grab_bag", cashorgoldanimtable21, 1.0f, -1.0f, 0, 1148846080);
+                    Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, bagprop, playergrabcasht1, "grab_bag", grabanimdict, 1.0f, -1.0f, 0, 1148846080);
                     Game.Player.CanControlCharacter = true;
                     Wait(10);
                     displaytextcashindex = 0;
@@ -1456,7 +1456,7 @@ namespace IslandTempleHeist
                             handatstack = false;
                             lasthandful = true;
                             key1agg = true;
-                            cashtable1blip2.Remove();
+                            grabstackblip.Remove();
                             Game.Player.CanControlCharacter = false;
                             cashtablelooting1index2 = 90;
                             handatstack = false;
@@ -1467,14 +1467,14 @@ namespace IslandTempleHeist
                     if (lasthandful)
                     {
                         key1agg = true;
-                        cashtable1blip2.Remove();
+                        grabstackblip.Remove();
                         Game.Player.CanControlCharacter = false;
                         cashtablelooting1index2 = 90;
                     }
                     // A handful counts only after the hand has come within range of the stack
                     // (handatstack) and then within range of the bag. This stops one reach from
                     // being counted on several ticks.
-                    if (handcashprop.Position.DistanceTo(cashprop2.Position) < tablerangefloat2)
+                    if (handcashprop.Position.DistanceTo(grabstack.Position) < tablerangefloat2)
                     {
                         handatstack = true;
                     }
@@ -1589,13 +1589,13 @@ namespace IslandTempleHeist
                             Function.Call(Hash.PLAY_SOUND_FRONTEND, -1, "ROBBERY_MONEY_TOTAL", "HUD_FRONTEND_CUSTOM_SOUNDSET", 1);
                             lasthandful = true;
                             key1agg = true;
-                            cashtable1blip2.Remove();
+                            grabstackblip.Remove();
                             Game.Player.CanControlCharacter = false;
                             cashtablelooting1index2 = 90;
                             handatstack = false;
                         }
                     }
-                    if (handcashprop.Position.DistanceTo(cashprop2.Position) < tablerangefloat2)
+                    if (handcashprop.Position.DistanceTo(grabstack.Position) < tablerangefloat2)
                     {
                         handatstack = true;
                     }
@@ -1650,7 +1650,7 @@ namespace IslandTempleHeist
                     if (lasthandful)
                     {
                         key1agg = true;
-                        cashtable1blip2.Remove();
+                        grabstackblip.Remove();
                         Game.Player.CanControlCharacter = false;
                         cashtablelooting1index2 = 90;
                     }
@@ -1717,13 +1717,13 @@ namespace IslandTempleHeist
                             handatstack = false;
                             lasthandful = true;
                             key1agg = true;
-                            cashtable1blip2.Remove();
+                            grabstackblip.Remove();
                             Game.Player.CanControlCharacter = false;
                             cashtablelooting1index2 = 90;
                             handatstack = false;
                         }
                     }
-                    if (handcashprop.Position.DistanceTo(cashprop2.Position) < tablerangefloat2)
+                    if (handcashprop.Position.DistanceTo(grabstack.Position) < tablerangefloat2)
                     {
                         handatstack = true;
                     }
@@ -1778,7 +1778,7 @@ namespace IslandTempleHeist
                     if (lasthandful)
                     {
                         key1agg = true;
-                        cashtable1blip2.Remove();
+                        grabstackblip.Remove();
                         Game.Player.CanControlCharacter = false;
                         cashtablelooting1index2 = 90;
                     }
@@ -1792,13 +1792,13 @@ namespace IslandTempleHeist
                     Game.Player.CanControlCharacter = true;
                     b1l = true;
                     lootcam = false;
-                    playerexitcasht1 = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, cashprop2.Position.X, cashprop2.Position.Y, cashprop2.Position.Z, 0f, 0f, cashprop2.Rotation.Z, 2);
-                    Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, playerexitcasht1, cashorgoldanimtable21, "exit", 1.0f, -1.0f, 3341, 16, 1148846080, 0);
+                    playerexitcasht1 = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, grabstack.Position.X, grabstack.Position.Y, grabstack.Position.Z, 0f, 0f, grabstack.Rotation.Z, 2);
+                    Function.Call(Hash.TASK_SYNCHRONIZED_SCENE, Game.Player.Character, playerexitcasht1, grabanimdict, "exit", 1.0f, -1.0f, 3341, 16, 1148846080, 0);
                     Function.Call((Hash)0x40FDEDB72F8293B2, Game.Player.Character);
-                    Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, bagprop, playerexitcasht1, "exit_bag", cashorgoldanimtable21, 1.0f, -1.0f, 0, 1148846080);
-                    if (Function.Call<bool>(Hash.DOES_BLIP_EXIST, cashtable1blip2))
+                    Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, bagprop, playerexitcasht1, "exit_bag", grabanimdict, 1.0f, -1.0f, 0, 1148846080);
+                    if (Function.Call<bool>(Hash.DOES_BLIP_EXIST, grabstackblip))
                     {
-                        cashtable1blip2.Remove();
+                        grabstackblip.Remove();
                     }
                     Game.Player.CanControlCharacter = true;
                     Wait(10);
@@ -1813,7 +1813,7 @@ namespace IslandTempleHeist
                         Game.Player.Character.IsInvincible = false;
                         scrmtimer = Game.GameTime;
                         lasthandful = false;
-                        cashprop2.Delete();
+                        grabstack.Delete();
                         Game.Player.Character.Task.ClearAll();
                         cashtablelooting1index2 = -1;
                         bagprop.Delete();
@@ -1843,8 +1843,8 @@ namespace IslandTempleHeist
                         handcashprop = World.CreateProp(handmodel, Game.Player.Character.Position, Game.Player.Character.Rotation, false, false);
                         handcashprop.IsVisible = false;
                     }
-                    cashanimt1int = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, cashprop2.Position.X, cashprop2.Position.Y, cashprop2.Position.Z, 0f, 0f, cashprop2.Rotation.Z, 2);
-                    Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, cashprop2, cashanimt1int, cashorgoldanimtable22, cashorgoldanimtable21, 1.0f, -1.0f, 0, 1148846080);
+                    cashanimt1int = Function.Call<int>(Hash.CREATE_SYNCHRONIZED_SCENE, grabstack.Position.X, grabstack.Position.Y, grabstack.Position.Z, 0f, 0f, grabstack.Rotation.Z, 2);
+                    Function.Call(Hash.PLAY_SYNCHRONIZED_ENTITY_ANIM, grabstack, cashanimt1int, stackclip, grabanimdict, 1.0f, -1.0f, 0, 1148846080);
                     // The hand prop is attached to the left hand bone, so its position follows the
                     // hand. Case 60 measures against it.
                     Function.Call(Hash.ATTACH_ENTITY_TO_ENTITY, handcashprop, Game.Player.Character, Game.Player.Character.GetBoneIndex(Bone.PH_L_Hand), 0.000f, 0f, 0f, 0f, 6.00f, 0f, 0, 0, 0);
@@ -2057,26 +2057,26 @@ namespace IslandTempleHeist
             // while this one runs.
             mai = 41;
             lasthandful = false;
-            cashtable1blip2 = blip;
+            grabstackblip = blip;
             textlooting = text;
             if(textlooting == "Coke")
             {
                 textlooting = "Cocaine";
             }
-            cashprop2 = loot;
+            grabstack = loot;
             if (text == "Gold" || text == "Drives")
             {
                 tablerangefloat2 = 0.33f;
                 bagrangefloat2 = 0.36f;
-                cashorgoldanimtable22 = "grab_gold";
-                cashorgoldanimtable21 = "anim@scripted@heist@ig1_table_grab@gold@male@";
+                stackclip = "grab_gold";
+                grabanimdict = "anim@scripted@heist@ig1_table_grab@gold@male@";
             }
             else
             {
                 tablerangefloat2 = 0.45f;
                 bagrangefloat2 = 0.4f;
-                cashorgoldanimtable22 = "grab_cash";
-                cashorgoldanimtable21 = "anim@scripted@heist@ig1_table_grab@cash@male@";
+                stackclip = "grab_cash";
+                grabanimdict = "anim@scripted@heist@ig1_table_grab@cash@male@";
             }
             cashtablelooting1index2 = 30;
         }
