@@ -393,32 +393,32 @@ namespace IslandTempleHeist
                     // Wait blocks this script's tick, so the death camera plays out before
                     // entities disappear.
                     Wait(3000);
-                    foreach (var efa in attatchlist)
+                    foreach (var attached in attatchlist)
                     {
-                        if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, efa))
+                        if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, attached))
                         {
                             // Only loot stacks are deleted. The temple shell props in attatchlist
                             // share that list but have other models, so they stay in the world for
                             // the next attempt.
-                            if (efa.Model == bmodel)
+                            if (attached.Model == bmodel)
                             {
-                                efa.Delete();
+                                attached.Delete();
                             }
                         }
                     }
-                    foreach (var efa in objblips)
+                    foreach (var blip in objblips)
                     {
-                        if (Function.Call<bool>(Hash.DOES_BLIP_EXIST, efa))
+                        if (Function.Call<bool>(Hash.DOES_BLIP_EXIST, blip))
                         {
-                            efa.Remove();
+                            blip.Remove();
                         }
                     }
                     objblips.Clear();
-                    foreach (var efffa in pedlist)
+                    foreach (var guard in pedlist)
                     {
-                        if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, efffa))
+                        if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, guard))
                         {
-                            efffa.Delete();
+                            guard.Delete();
                         }
                     }
                     pedlist.Clear();
@@ -586,13 +586,13 @@ namespace IslandTempleHeist
                     tped.Task.WanderAround(tped.Position, 20.00f);
                     // Combat attributes are applied once here. Guards respawned later by other
                     // cases do not get them again.
-                    foreach (var nf in pedlist)
+                    foreach (var guard in pedlist)
                     {
-                        if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, nf))
+                        if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, guard))
                         {
-                            Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, nf, 10, true);
-                            Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, nf, 58, true);
-                            Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, nf, 10, true);
+                            Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, guard, 10, true);
+                            Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, guard, 58, true);
+                            Function.Call(Hash.SET_PED_COMBAT_ATTRIBUTES, guard, 10, true);
                         }
                     }
                     break;
@@ -641,12 +641,12 @@ namespace IslandTempleHeist
                         {
                             Game.Player.WantedLevel = 3;
                         }
-                        foreach (var iii in pedlist)
+                        foreach (var guard in pedlist)
                         {
-                            if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, iii))
+                            if (Function.Call<bool>(Hash.DOES_ENTITY_EXIST, guard))
                             {
-                                iii.Task.FightAgainst(Game.Player.Character);
-                                iii.Task.ShootAt(Game.Player.Character);
+                                guard.Task.FightAgainst(Game.Player.Character);
+                                guard.Task.ShootAt(Game.Player.Character);
                             }
                         }
                     }
@@ -842,13 +842,13 @@ namespace IslandTempleHeist
                     {
                         // Once the vault is up, the stacks are detached so they stay in place and
                         // can be deleted one by one when looted.
-                        foreach(var rrrq in attatchlist)
+                        foreach(var attached in attatchlist)
                         {
-                            if(Function.Call<bool>(Hash.DOES_ENTITY_EXIST, rrrq))
+                            if(Function.Call<bool>(Hash.DOES_ENTITY_EXIST, attached))
                             {
-                                if(rrrq.Model == bmodel)
+                                if(attached.Model == bmodel)
                                 {
-                                    rrrq.Detach();
+                                    attached.Detach();
                                 }
                             }
                         }
